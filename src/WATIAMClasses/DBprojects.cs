@@ -3,7 +3,8 @@
  * from a MySQL table. ItemNumber, Description, MajorTaskInfo and MinroTaskInfo are read position
  * by position. For example, index 7 gives "A10.a", "Fence - Modulock Steel Site Fence", "Fence"
  * and "Modulock Steel Site Fence". The query methods share one MySqlConnection field. Each one
- * calls IsConnect, which builds and opens that connection from DatabaseName the first time, then
+ * calls IsConnect, which builds that connection from DatabaseName the first time and opens it
+ * whenever it is closed, then
  * runs a data reader, copies columns into an array of string lists, closes the reader and calls
  * CloseConnection. Results come back column by column, so list[c][r] is column c of row r, and a
  * failed connection returns empty lists of the same shape.
@@ -3568,7 +3569,8 @@ namespace WATIAMClasses
             if (Connection == null)
             {
                 // IsConnect creates and opens the shared connection on its first successful call.
-                // Later calls skip this block because the field is already set. With no database
+                // Later calls skip this block because the field is already set, and reopen the
+                // connection below if CloseConnection has closed it. With no database
                 // name there is nothing to connect to, so the method returns false. Every query
                 // method then returns the lists it allocated before the check, all empty.
                 if (String.IsNullOrEmpty(databaseName))
@@ -3584,9 +3586,12 @@ namespace WATIAMClasses
                 // query method called it, instead of producing a false return.
                 connection.Open();
             }
+            // Every query ends with CloseConnection, so the next one opens the same object again.
+            else if (connection.State != System.Data.ConnectionState.Open)
+                connection.Open();
 
-            // Reached after a fresh Open, and directly whenever the connection field was already
-            // set on entry.
+            // Reached after a fresh Open, and after reopening or finding open the connection that
+            // was already set on entry.
             return true;
         }
 

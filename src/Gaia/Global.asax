@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="Gaia.MvcApplication" Language="C#" %>
