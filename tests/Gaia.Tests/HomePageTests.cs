@@ -1,6 +1,7 @@
 using System;
 using System.Net;
 using System.Net.Http;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Gaia.Tests
@@ -9,17 +10,17 @@ namespace Gaia.Tests
     public class HomePageTests
     {
         [Fact]
-        public void HomePageIsServedAtRootAndByRouteAndUnknownControllerIsNotFound()
+        public async Task HomePageIsServedAtRootAndByRouteAndUnknownControllerIsNotFound()
         {
             var client = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" +
                 (Environment.GetEnvironmentVariable("GAIA_PORT") ?? "8080")) };
             foreach (string path in new[] { "/", "/Home/Index" })
             {
-                HttpResponseMessage response = client.GetAsync(path).Result;
+                HttpResponseMessage response = await client.GetAsync(path);
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-                Assert.Contains("<h1>Gaia</h1>", response.Content.ReadAsStringAsync().Result);
+                Assert.Contains("<h1>Gaia</h1>", await response.Content.ReadAsStringAsync());
             }
-            Assert.Equal(HttpStatusCode.NotFound, client.GetAsync("/NoSuchController").Result.StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/NoSuchController")).StatusCode);
         }
     }
 }
