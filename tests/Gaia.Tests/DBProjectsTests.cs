@@ -104,11 +104,11 @@ namespace Gaia.Tests
         [Fact]
         public void SpecificQueryPutsColumnSIntoListS()
         {
-            List<string>[] list = Shared().SpecificQuery("SELECT Description, ItemNumber FROM " +
-                "infraxchng_revision_3.tbcostdata3_niagara_1990_2015 WHERE ContractID = '" + rows.ContractA +
-                "' ORDER BY ItemNumber", 2);
-            Assert.Equal(new[] { "Fence - Modulock Steel Site Fence", "Bonding" }, list[0]);
-            Assert.Equal(new[] { "A10.a", "A5" }, list[1]);
+            List<string>[] list = Shared().SpecificQuery("SELECT ContractID, Description, ItemNumber FROM " +
+                "infraxchng_revision_3.tbcostdata3_niagara_1990_2015 ORDER BY ItemNumber", 3);
+            int[] mine = Enumerable.Range(0, list[0].Count).Where(r => list[0][r] == rows.ContractA).ToArray();
+            Assert.Equal(new[] { "Fence - Modulock Steel Site Fence", "Bonding" }, mine.Select(r => list[1][r]));
+            Assert.Equal(new[] { "A10.a", "A5" }, mine.Select(r => list[2][r]));
         }
 
         [Fact]
