@@ -3782,31 +3782,39 @@ namespace WATIAMClasses
                 // The reader holds the connection until it is closed below, so no other command
                 // can use this connection while the loop runs.
                 MySqlDataReader dataReader = cmd.ExecuteReader();
-                // If the query matches nothing, the lists stay empty. That is the same shape as
-                // the failed-connection result.
-                if (dataReader.HasRows == true)
+                // The finally block closes the reader and the connection even when reading a row
+                // throws, so the shared connection stays usable for the next query.
+                try
                 {
-                    // One pass per result row. Each pass appends one string to every requested
-                    // list, so after n rows each list holds n entries.
-                    while (dataReader.Read())
+                    // If the query matches nothing, the lists stay empty. That is the same shape as
+                    // the failed-connection result.
+                    if (dataReader.HasRows == true)
                     {
-                        //format data returned from query of database
-                        //list values match query select criteria rather than order
-                        //in database table
-                        for (ushort s = 0; s < VarRetCnt; s++)
+                        // One pass per result row. Each pass appends one string to every requested
+                        // list, so after n rows each list holds n entries.
+                        while (dataReader.Read())
                         {
-                            // Copies result column s of the current row into list s. The ""
-                            // concatenation turns DBNull into "" and formats numbers and dates
-                            // with the current culture, as in GetContractData.
-                            list[LCol[s]].Add(dataReader[QCol[s]] + "");
+                            //format data returned from query of database
+                            //list values match query select criteria rather than order
+                            //in database table
+                            for (ushort s = 0; s < VarRetCnt; s++)
+                            {
+                                // Copies result column s of the current row into list s. The ""
+                                // concatenation turns DBNull into "" and formats numbers and dates
+                                // with the current culture, as in GetContractData.
+                                list[LCol[s]].Add(dataReader[QCol[s]] + "");
+                            }
                         }
                     }
                 }
-                //close
-                dataReader.Close();
+                finally
+                {
+                    //close
+                    dataReader.Close();
 
-                //close connection
-                this.CloseConnection();
+                    //close connection
+                    this.CloseConnection();
+                }
 
                 // Returned after the reader and the connection are closed; row r of the result is
                 // list[0][r] through list[VarRetCnt - 1][r].
