@@ -3648,15 +3648,13 @@ namespace WATIAMClasses
                 // the current value of c and then adds one. Traced through, JCol is 0, KCol 1,
                 // LCol 2, MCol 3, NCol 4, OCol 5 and PCol 6, and c ends at 7.
                 ushort c = 0;
-                // f, k, l, m, n, o and p are reader column ordinals with values 0, 2, 3, 4, 5, 6
+                // j, k, l, m, n, o and p are reader column ordinals with values 0, 2, 3, 4, 5, 6
                 // and 7. Ordinal 1 is not among them, so each row's second column is not copied
                 // into any list.
-                ushort f = 0;
-                // Takes 0 from c and advances c to 1. JCol is set to 0 on the next line, so slot 0
-                // receives ordinal f.
-                ushort j = c++;
-                // Slot 0 of the result holds the table's first column.
-                ushort JCol = 0;
+                ushort j = 0;
+                // JCol takes 0 from c and c moves to 1, so slot 0 of the result holds the table's
+                // first column.
+                ushort JCol = c++;
                 // From here on each reader ordinal is one more than its list slot: ordinal 2 goes
                 // to slot 1, and so on up to ordinal 7, which goes to slot 6.
                 ushort k = 2;
@@ -3701,7 +3699,7 @@ namespace WATIAMClasses
                         //format data returned from query of database
                         //list values match query select criteria rather than order
                         //in database table
-                        list[JCol].Add(dataReader[f] + "");
+                        list[JCol].Add(dataReader[j] + "");
                         // Concatenating with "" turns each value into a string. DBNull becomes "".
                         // Numbers and dates are formatted with the current culture, so a decimal
                         // 1234.5 can appear as "1234,5" on a machine whose decimal separator is a
